@@ -18,7 +18,7 @@ public class BrickControl : MonoBehaviour
 
     private void FixedUpdate()
     {
-        if(gameMgr.isgame==true)
+        if(gameMgr.isgame==true||gameMgr.isover==true)
         {
             GetComponent<Rigidbody2D>().WakeUp();
         }

@@ -85,6 +85,7 @@ public class CanvasMgr : MonoBehaviour
     public void BackHome()
     {
         gameMgr.isgame=false;
+        gameMgr.isover=false;
         canvas_game.SetActive(false);
         canvas_gameover.SetActive(false);
         canvas_home.SetActive(true);

@@ -26,7 +26,7 @@ public class GameMgr : MonoBehaviour
 
     public bool isgame;
     public bool isstack=true;
-    private bool isover;
+    public bool isover;
     
     private float creattime=1;
     
@@ -99,6 +99,7 @@ public class GameMgr : MonoBehaviour
         //创建新的角色
         GameObject p=Instantiate(playerprefab,playerparent.transform);
         playerControl=p.GetComponent<PlayerControl>();
+        player=p;
         //生成高度监视器
         for(int i=0;i<35;i++)
         {

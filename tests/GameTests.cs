@@ -112,8 +112,8 @@ public class GameTests
     public void GameOverWhenTheLastBrickStacks()
     {
         string last=Play(over).Last();
-        Assert.Contains("stacked 25, falling 0",last);
-        Assert.Contains("gameover | height 0, best ",last);
+        Assert.StartsWith("game gameover",last);
+        Assert.Contains("stacked 25, falling 0 | height 0, best ",last);
     }
 
     [Fact]
