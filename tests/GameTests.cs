@@ -97,14 +97,15 @@ public class GameTests
     }
 
     [Fact]
-    public void TargetRaisesTheLevelUpToThree()
+    public void TargetRaisesTheLevelOncePerContactUpToThree()
     {
-        string[] s=Play("enter","start","target","wait 55","target","land","wait 110","target");
+        string[] s=Play("enter","start","target","target","wait 55","target","land","wait 110","target");
         Assert.Contains("scale 0.6",s[3]);
-        Assert.Contains("砖块：44",s[4]);
-        Assert.Contains("scale 0.5",s[5]);
-        Assert.Contains("砖块：53",s[7]);
-        Assert.Equal(s[7],s[8]);
+        Assert.Equal(s[3],s[4]);
+        Assert.Contains("砖块：44",s[5]);
+        Assert.Contains("scale 0.5",s[6]);
+        Assert.Contains("砖块：53",s[8]);
+        Assert.Equal(s[8],s[9]);
         Assert.Equal(.5f,GameObject.FindGameObjectWithTag("Brick").transform.localScale.x);
     }
 
