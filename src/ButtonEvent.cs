@@ -9,7 +9,7 @@ using UnityEngine.EventSystems;
 public class ButtonEvent : MonoBehaviour
 {
     private GameMgr gameMgr;
-    private bool isdowm;
+    private bool isdown;
     private bool isup;
     private bool isright;
     
@@ -32,7 +32,7 @@ public class ButtonEvent : MonoBehaviour
     
     private void FixedUpdate()
     {
-        if(isdowm==true&&isup==false)
+        if(isdown==true&&isup==false)
         {
             if(isright==true)
             {
@@ -47,9 +47,9 @@ public class ButtonEvent : MonoBehaviour
         {
             // Both flags are cleared only after a release, so a press and release within one step
             // still resets cleanly.
-            if(isdowm==true&&isup==true)
+            if(isdown==true&&isup==true)
             {
-                isdowm=false;
+                isdown=false;
                 isup=false;
             }
         }
@@ -63,7 +63,7 @@ public class ButtonEvent : MonoBehaviour
 
     public void Down()
     {
-        isdowm=true;
+        isdown=true;
         Debug.Log("down");
     }
 }
