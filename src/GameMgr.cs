@@ -130,7 +130,7 @@ public class GameMgr : MonoBehaviour
     }
 
     //更新最大高度
-    public void UpdateBestHeigh(int h)
+    public void UpdateBestHeight(int h)
     {
         // Heights only rise within a round; dropping below a monitor never lowers curheight.
         if(h>dataMgr.curheight)

@@ -23,9 +23,9 @@ public class HeightMonitor : MonoBehaviour
         //若触发此监视器的是角色对象，则更新高度
         if(collision.tag=="Player")
         {
-            // This fires every physics step while overlapping; UpdateBestHeigh ignores heights
+            // This fires every physics step while overlapping; UpdateBestHeight ignores heights
             // that are not higher.
-            gameMgr.UpdateBestHeigh(nub+1);
+            gameMgr.UpdateBestHeight(nub+1);
         }
     }
 }
