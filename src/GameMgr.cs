@@ -82,19 +82,19 @@ public class GameMgr : MonoBehaviour
     {
         // Stacked bricks are retagged "Player", so this clears both the old player and its tower.
         GameObject[] player_old=GameObject.FindGameObjectsWithTag("Player");
-        foreach(GameObject pointy in player_old)
+        foreach(GameObject old in player_old)
         {
-            Destroy(pointy);
+            Destroy(old);
         }
         GameObject[] heightmonitor_old=GameObject.FindGameObjectsWithTag("HeightMonitor");
-        foreach(GameObject pointy in heightmonitor_old)
+        foreach(GameObject old in heightmonitor_old)
         {
-            Destroy(pointy);
+            Destroy(old);
         }
         GameObject[] brick_old=GameObject.FindGameObjectsWithTag("Brick");
-        foreach(GameObject pointy in brick_old)
+        foreach(GameObject old in brick_old)
         {
-            Destroy(pointy);
+            Destroy(old);
         }
         //创建新的角色
         GameObject p=Instantiate(playerprefab,playerparent.transform);
